@@ -11,6 +11,11 @@ public class AIController : MonoBehaviour {
     public float reachSpeed = 0.5f;
     public float dodgeSpeed = 1.5f;
 
+    /// <summary>
+    /// How far it reaches: past 0.8 a tongue springs back and tugs its kisser forward.
+    /// </summary>
+    public float reach = 0.8f;
+
     Kisser kisser;
 
     void Start () {
@@ -32,6 +37,7 @@ public class AIController : MonoBehaviour {
         {
             dVertical = (kisser.GetTongue().IsBelowOtherTongue() ? -dodgeSpeed : dodgeSpeed) * Time.deltaTime;
         }
-        kisser.DeltaMoveTongue(reachSpeed * Time.deltaTime, dVertical);
+        float dHorizontal = Mathf.Clamp(reach - kisser.GetTongue().GetTargetPosition().x, 0, reachSpeed * Time.deltaTime);
+        kisser.DeltaMoveTongue(dHorizontal, dVertical);
     }
 }

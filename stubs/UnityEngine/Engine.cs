@@ -149,7 +149,9 @@ namespace UnityEngine
 
         internal bool Overlaps(CircleCollider2D other)
         {
-            return (transform.position - other.transform.position).magnitude < WorldRadius() + other.WorldRadius();
+            // Flat: z plays no part.
+            var d = transform.position - other.transform.position;
+            return Math.Sqrt(d.x * d.x + d.y * d.y) < WorldRadius() + other.WorldRadius();
         }
 
         float WorldRadius()
