@@ -202,6 +202,8 @@ public class Kisser : MonoBehaviour
         }
 		other.BeHit (this);
 		HitOther (other);
+		EnterSmoochState (false, other);
+		other.EnterSmoochState (true, this);
     }
 
 	public void ContinueHittingKisser(Kisser other)

@@ -22,12 +22,12 @@ public class LabelTongues : MonoBehaviour {
     void Start () {
         foreach(HiddenThing thing in things)
         {
-            // Items start hidden at targetLocation and slide to their placed position, since
-            // isVisible becomes true.
+            // Items start hidden at targetLocation and slide to their placed position once
+            // SetVisible(true) is called.
             thing.startPoint = thing.thing.position;
             thing.thing.position = thing.targetLocation.position;
         }
-        isVisible = true;
+        isVisible = false;
     }
 
     public void SetVisible(bool isVisible)

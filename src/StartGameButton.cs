@@ -9,9 +9,8 @@ public class StartGameButton : MonoBehaviour {
         GameState.SetLeftSprite(leftPicker.GetCurrentSprite());
         if(GameState.gameMode == GameState.GameMode.SinglePlayer)
         {
-            // Range's int form excludes its upper bound, so this picks from every mapping except
-            // the last one.
-            int index = Random.Range(0, rightPicker.spriteMappings.Length - 1);
+            // Range's int form excludes its upper bound, so this picks from every mapping.
+            int index = Random.Range(0, rightPicker.spriteMappings.Length);
             Sprite otherSprite = rightPicker.spriteMappings[index].personSprite;
             GameState.SetRightSprite(otherSprite);
         } else {
