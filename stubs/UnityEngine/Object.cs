@@ -111,17 +111,12 @@ namespace UnityEngine
             Host.objects.Add(this);
         }
 
-        public Component AddComponent(Type type)
+        Component AddComponent(Type type)
         {
             var component = (Component)Activator.CreateInstance(type);
             component.gameObject = this;
             components.Add(component);
             return component;
-        }
-
-        public T AddComponent<T>() where T : Component
-        {
-            return (T)AddComponent(typeof(T));
         }
 
         public T GetComponent<T>()
