@@ -171,7 +171,7 @@ public class Tongue : MonoBehaviour
                 this.GetKisser().velocity += dh * this.GetKisser().ForwardVector() * kisserRatio * TONGUE_PUSH_SELF_FACTOR;
                 ss_kisser.velocity -= dh * ss_kisser.ForwardVector() * (1 - kisserRatio) * TONGUE_PUSH_OTHER_FACTOR;
                 ss_horizontal = Mathf.Clamp(tong.horizontal - dh, 0, 1);
-				tong.externalPush.x = - dh;
+				tong.externalPush.x -= dh;
             }
             // A vertical move pushes the opponent's tongue only when moving toward it from below
             // or above.
@@ -179,7 +179,7 @@ public class Tongue : MonoBehaviour
                 (transform.position.y < tong.transform.position.y)) || (dv < -0.001 &&
                 (transform.position.y > tong.transform.position.y)))
             {
-                tong.externalPush.y = dv;
+                tong.externalPush.y += dv;
             }
         }
 

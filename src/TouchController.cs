@@ -215,6 +215,8 @@ public class TouchController : MonoBehaviour {
         if(Input.GetKeyDown("m")) {
             Debug.Log("Mirror mode " + ((!mirrorMode)? "enabled" : "disabled"));
             mirrorMode = !mirrorMode;
+            // Switching off ends the mirrored cursor's finger, even while the mouse is held.
+            if(!mirrorMode) fingerSides.Remove(2);
         }
 
         // Stored last so the next frame's mouse delta covers a full frame.
