@@ -68,13 +68,13 @@ public class Tongue : MonoBehaviour
         var max_pos = new Vector3();
         // Only the x distance counts. With no segments, or all at the root's x, this returns the
         // zero vector.
-        foreach (var tongue in tongueSegments)
+        foreach (var segment in tongueSegments)
         {
-            var distance = Mathf.Abs(tongue.transform.position.x - this.transform.position.x);
+            var distance = Mathf.Abs(segment.transform.position.x - this.transform.position.x);
             if (distance > max_distance)
             {
                 max_distance = distance;
-                max_pos = tongue.transform.position;
+                max_pos = segment.transform.position;
             }
         }
         return max_pos;
@@ -144,19 +144,16 @@ public class Tongue : MonoBehaviour
 	{
         var diff_h = targetHorizontal - horizontal;
         var diff_v = targetVertical - vertical;
-        var speed_v = TONGUE_SPEED;
-        var speed_h = TONGUE_SPEED;
-        var dh = Mathf.Clamp(diff_h * Time.deltaTime * speed_h, -Mathf.Abs(diff_h), Mathf.Abs(diff_h));
-        var dv = Mathf.Clamp(diff_v * Time.deltaTime * speed_v, -Mathf.Abs(diff_v), Mathf.Abs(diff_v));
+        var dh = Mathf.Clamp(diff_h * Time.deltaTime * TONGUE_SPEED, -Mathf.Abs(diff_h), Mathf.Abs(diff_h));
+        var dv = Mathf.Clamp(diff_v * Time.deltaTime * TONGUE_SPEED, -Mathf.Abs(diff_v), Mathf.Abs(diff_v));
 
         this.PositionTongue(this.horizontal + dh, this.vertical + dv);
 
         if (this.GetKisser().IsHittingTongue())
         {
-            var tong = this.GetKisser().GetTongueHitting();
-            var ss_kisser = tong.GetKisser();
-            var ss_horizontal = tong.horizontal;
-            var tip_distance = Mathf.Abs(GetTipPosition().x - tong.GetTipPosition().x);
+            var otherTongue = this.GetKisser().GetTongueHitting();
+            var otherKisser = otherTongue.GetKisser();
+            var tip_distance = Mathf.Abs(GetTipPosition().x - otherTongue.GetTipPosition().x);
             // When the tips are more than 1 unit apart in x, the target pulls back at 2*horizontal
             // per second.
             if (tip_distance > 1f)
@@ -169,17 +166,16 @@ public class Tongue : MonoBehaviour
             {
                 var kisserRatio = 0.5f;
                 this.GetKisser().velocity += dh * this.GetKisser().ForwardVector() * kisserRatio * TONGUE_PUSH_SELF_FACTOR;
-                ss_kisser.velocity -= dh * ss_kisser.ForwardVector() * (1 - kisserRatio) * TONGUE_PUSH_OTHER_FACTOR;
-                ss_horizontal = Mathf.Clamp(tong.horizontal - dh, 0, 1);
-				tong.externalPush.x -= dh;
+                otherKisser.velocity -= dh * otherKisser.ForwardVector() * (1 - kisserRatio) * TONGUE_PUSH_OTHER_FACTOR;
+				otherTongue.externalPush.x -= dh;
             }
             // A vertical move pushes the opponent's tongue only when moving toward it from below
             // or above.
             if ((dv > 0.001 &&
-                (transform.position.y < tong.transform.position.y)) || (dv < -0.001 &&
-                (transform.position.y > tong.transform.position.y)))
+                (transform.position.y < otherTongue.transform.position.y)) || (dv < -0.001 &&
+                (transform.position.y > otherTongue.transform.position.y)))
             {
-                tong.externalPush.y += dv;
+                otherTongue.externalPush.y += dv;
             }
         }
 
@@ -206,8 +202,7 @@ public class Tongue : MonoBehaviour
 		}
 
 		var otherTongue = this.GetKisser().GetTongueHitting();
-		var ssTongue = otherTongue;
-        return transform.position.y < ssTongue.transform.position.y;
+        return transform.position.y < otherTongue.transform.position.y;
 	}
 
     public void MoveTongue(float horizontal, float vertical)
