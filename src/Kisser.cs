@@ -240,14 +240,14 @@ public class Kisser : MonoBehaviour
         var shaker = GetHeadShaker();
         // Shake builds at 0.4 per second and is capped at 0.2, so it peaks after half a second of
         // hits.
-        shaker.shakiness = (float)Mathf.Clamp(shaker.shakiness + Time.deltaTime * MAX_SHAKINESS * SHAKINESS_SPEED, 0.0f, MAX_SHAKINESS);
+        shaker.shakiness = Mathf.Clamp(shaker.shakiness + Time.deltaTime * MAX_SHAKINESS * SHAKINESS_SPEED, 0.0f, MAX_SHAKINESS);
         // Health drops 5 per second; below zero, UpdateHealth knocks the kisser back and resets
         // health to 1.
         health = health - Time.deltaTime * DAMAGE;
         // The target jitter scales with frame time, at most ±deltaTime*3 on each axis.
         var offset = new Vector2(UnityEngine.Random.Range(-Time.deltaTime,Time.deltaTime), UnityEngine.Random.Range(-Time.deltaTime,Time.deltaTime)) * TONGUE_SHAKINESS;
-        var other_target = GetTongue().GetTargetPosition() + offset;
-        GetTongue().SetTargetPosition(other_target.x, other_target.y);
+        var target = GetTongue().GetTargetPosition() + offset;
+        GetTongue().SetTargetPosition(target.x, target.y);
 	}
 
 	public void ContinueHittingOther(Kisser other)
@@ -432,7 +432,7 @@ public class Kisser : MonoBehaviour
         if (!wasHitThisFrame)
         {
             var shaker = GetHeadShaker();
-            shaker.shakiness = (float)Mathf.Clamp(shaker.shakiness - Time.deltaTime * MAX_SHAKINESS * SHAKINESS_SPEED, 0.0f, MAX_SHAKINESS);
+            shaker.shakiness = Mathf.Clamp(shaker.shakiness - Time.deltaTime * MAX_SHAKINESS * SHAKINESS_SPEED, 0.0f, MAX_SHAKINESS);
         }
         wasHitThisFrame = false;
 
