@@ -42,7 +42,7 @@ public class TongueRendererSimple : MonoBehaviour
 
     void InitializeSegments()
     {
-        List<GameObject> x = new List<GameObject>();
+        List<GameObject> segmentList = new List<GameObject>();
         for (int i = 0; i < numSegments; i++)
         {
             // Each segment must carry a TongueCollider and a TongueSegment in its children, or the
@@ -53,9 +53,9 @@ public class TongueRendererSimple : MonoBehaviour
             s.SetSegmentColor(tongueColor);
             c.tongue = GetTongue();
             c.kisser = GetKisser();
-            x.Add(g);
+            segmentList.Add(g);
         }
-        segments = x.ToArray();
+        segments = segmentList.ToArray();
         // The Tongue receives the same array, so segments are shared, not copied per caller.
         GetTongue().SetSegments(segments);
 
@@ -102,10 +102,10 @@ public class TongueRendererSimple : MonoBehaviour
             float segmentPosition = i / (float)(segments.Length);
             GameObject segment = segments[i];
 
-            float x = Mathf.Sin(3.14159f * (segmentPosition + tongueVerticalAngle) + 45 * (Mathf.PI / 180));
+            float angleCurve = Mathf.Sin(3.14159f * (segmentPosition + tongueVerticalAngle) + 45 * (Mathf.PI / 180));
             // Fades the angle curve toward the tip: at segmentPosition 0.5 it keeps 75%, at 0.9
             // only 19%.
-            x *= (1 - segmentPosition * segmentPosition);
+            angleCurve *= (1 - segmentPosition * segmentPosition);
 
             float offset = Mathf.Sin(3.14159f * segmentPosition + tipY + verticalWiggleOffset);
             // Squared weighting keeps the base still and lets the tip move most.
@@ -129,7 +129,7 @@ public class TongueRendererSimple : MonoBehaviour
 
 
             Vector3 basePosition = lower + (upper - lower) * segmentPosition;
-            basePosition.y += (x + offset + horizontalWiggle + blockWiggle + finalWiggle)*verticalDistance;
+            basePosition.y += (angleCurve + offset + horizontalWiggle + blockWiggle + finalWiggle)*verticalDistance;
             // Segments are steered through ContinuousMover rather than set directly, so each
             // template needs one.
             segment.GetComponent<ContinuousMover>().ContinuousMove(basePosition);
@@ -188,7 +188,7 @@ public class TongueRendererSimple : MonoBehaviour
 
     void UpdateBlockWiggle()
     {
-        block += (blockTarget - block) * Time.deltaTime * 4;
+        block += (blockTarget - block) * Time.deltaTime * BLOCK_SPEED;
     }
 
     void Update()
